@@ -1,0 +1,10 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Uses BaseEnemy behaviour unchanged.
+/// </summary>
+public class EnemyBoxer : BaseEnemy
+{
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using DG.Tweening;
+/// <summary>
+/// Uses BaseEnemy behaviour unchanged.
+/// </summary>
+public class EnemyWooder : BaseEnemy
+{
+
+}
