@@ -2,7 +2,6 @@ using UnityEngine;
 using TJ.DevKit;
 using DG.Tweening;
 using TJ.MSGSDK;
-using TJ.GsaSdk;
 using System;
 
 /// <summary>

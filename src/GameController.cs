@@ -120,6 +120,7 @@ public class GameController : MonoBehaviour
 
     private void Start()
     {
+        SaveLevelBossSprites();
         GameInit();
 
         UIManager.ins.GetPanel<MainPanel>().OnEnter();
@@ -332,7 +333,7 @@ public class GameController : MonoBehaviour
         GameData.Instance.SaveCoinDiamondData();
     }
 
-    public void UpdateGameTimes(int gametimes)
+    public void UpdateGameTimes(int gametimes = 0)
     {
         GameData.Instance.gameTimes += gametimes;
 
@@ -760,8 +761,19 @@ public class GameController : MonoBehaviour
         }
     }
 
-    public void NativeShock(float t)
+    public void NativeShock(float t = 0.05f)
     {
+        // No new vibration while the last one is cooling down.
+        if (shockCdIns != null)
+        {
+            return;
+        }
+        if (vibrator == null)
+        {
+            vibrator = new Vibrator();
+        }
+        vibrator.Vibrate((long)(t * 1000));
+        shockCdIns = StartCoroutine(ShockCdProcess());
     }
 
     IEnumerator ShockCdProcess()

@@ -635,6 +635,12 @@ public partial class GamePanel : BasePanel
         combTimes = GameData.Instance.combTimes;
     }
 
+    void ReduceCombImg()
+    {
+        combTimes--;
+        combImg.fillAmount = combTimes * 1f / GameData.Instance.combTimes;
+    }
+
     bool IsCanAttack()
     {
         // An attack needs at least one combo charge left and a living player.

@@ -321,7 +321,7 @@ public class MainPanel : BasePanel
                 {
                     gameTimer = 0f;
                 }
-                GameData.Instance.gameTimes -= 0;
+                GameData.Instance.gameTimes -= 1;
 
                 UpdateCoinDiamond();
                 SaveGameTimesData();

@@ -664,6 +664,10 @@ public class Player : MonoBehaviour
         if (anim != "")
         {
             animtor.SetTrigger(anim);
+            if (GameContrl.gameModel == GameModel.Exercise && anim == GameContrl.exerciseSkillAnimName)
+            {
+                UIManager.ins.GetPanel<GamePanel>().ExerciseUpdateTxt();
+            }
             if (anim == "anger")
             {
                 angerSkyObj.SetActive(true);

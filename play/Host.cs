@@ -1,0 +1,137 @@
+// The host's part: builds and loads a fresh scene, runs frames of fixed length and carries out the
+// typed commands (keys, clicks, waiting, pause and resume, state, quit).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static class Host
+{
+    public const float FrameTime = 1f / 60f;
+
+    public const string Help = "commands: press|hold|release <key>, click <panel> <button>, click guide, wait <seconds>, pause, resume, state, quit";
+
+    static Dictionary<FieldInfo, object> statics;
+
+    /// <summary>Builds and loads a fresh scene with the saves in prefsFile (null: fresh saves in memory).</summary>
+    public static void Start(string prefsFile)
+    {
+        Engine.Unload();
+        RestoreStatics();
+        PlayerPrefs.UseFile(prefsFile);
+        Debug.Lines.Clear();
+        AudioSource.Played.Clear();
+        VELMENEX.GSA.Api.Recorded.Clear();
+        TJ.DevKit.Vibrator.Vibrations.Clear();
+        Scene.Build();
+        Engine.Load();
+        Engine.Step(FrameTime);
+    }
+
+    /// <summary>The game's statics as a fresh process has them, put back before each new scene.</summary>
+    static void RestoreStatics()
+    {
+        var fields = typeof(GameController).Assembly.GetTypes()
+            .Where(t => !t.IsGenericTypeDefinition && !t.Name.Contains("<"))
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsInitOnly && !f.IsLiteral);
+        if (statics == null) statics = fields.ToDictionary(f => f, f => f.GetValue(null));
+        foreach (var s in statics) s.Key.SetValue(null, s.Value);
+    }
+
+    public static void Wait(float seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds / FrameTime) && !Engine.QuitRequested; i++) Engine.Step(FrameTime);
+    }
+
+    /// <summary>Carries out one typed command and returns what it has to say.</summary>
+    public static string Run(string line)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return "";
+        switch (w[0])
+        {
+            case "press":
+            case "hold":
+            case "release":
+                if (w.Length < 2 || !Enum.TryParse(w[1], true, out KeyCode key)) return "unknown key; keys: " + string.Join(" ", Enum.GetNames(typeof(KeyCode)));
+                if (w[0] != "release") Input.Press(key);
+                if (w[0] != "hold") Input.Release(key);
+                if (w[0] == "press") Engine.Step(FrameTime);
+                Engine.Step(FrameTime);
+                return "";
+            case "click":
+                return Click(w.Length > 1 ? w[1] : "", w.Length > 2 ? w[2] : "");
+            case "wait":
+                Wait(w.Length > 1 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float s) ? s : 1f);
+                return "";
+            case "pause":
+            case "resume":
+                Engine.Pause(w[0] == "pause");
+                Engine.Step(FrameTime);
+                return "";
+            case "state":
+                return State();
+            case "quit":
+                Application.Quit();
+                return "";
+            default:
+                return Help;
+        }
+    }
+
+    static string Click(string owner, string name)
+    {
+        Button button = FindButton(owner, name);
+        if (button == null) return "no button " + owner + " " + name;
+        if (!button.gameObject.activeInHierarchy || !button.interactable) return owner + " " + name + " can't be clicked now";
+        try { button.onClick.Invoke(); }
+        catch (Exception e) { Debug.LogException(e); }
+        Engine.Step(FrameTime);
+        return "";
+    }
+
+    /// <summary>A button by behaviour and field name, or by object name inside it; "guide" is the guide's copy.</summary>
+    public static Button FindButton(string owner, string name)
+    {
+        if (owner == "guide") return GameObject.Find("GuidePanel").GetComponent<GuideManager>().img.GetComponentInChildren<Button>();
+        Component c = Engine.Components.FirstOrDefault(x => x.GetType().Name == owner && x.gameObject.InScene);
+        if (c == null) return null;
+        object value = c.GetType().GetField(name)?.GetValue(c);
+        if (value is Component fc) return fc.GetComponent<Button>();
+        if (value is GameObject fg) return fg.GetComponent<Button>();
+        var places = new List<GameObject> { c.gameObject };
+        places.AddRange(c.GetType().GetFields().Select(f => f.GetValue(c)).OfType<Component>().Select(x => x.gameObject));
+        return places.Select(p => Named(p.transform, name)).FirstOrDefault(b => b != null);
+    }
+
+    static Button Named(Transform t, string name)
+    {
+        if (t.name == name && t.GetComponent<Button>() != null) return t.GetComponent<Button>();
+        foreach (Transform child in t)
+        {
+            Button b = Named(child, name);
+            if (b != null) return b;
+        }
+        return null;
+    }
+
+    public static string State()
+    {
+        GameData data = GameData.Instance;
+        GameController gc = GameController.Instance;
+        var panels = Engine.Components.OfType<BasePanel>().Where(p => p.gameObject.activeInHierarchy && !(p is SettingPanel)).Select(p => p.GetType().Name);
+        string state = string.Format("panels: {0} | coins {1} | diamonds {2} | energy {3}/8 | level {4} (reached {5}) | player {6}/{7}",
+            string.Join(",", panels), data.coinNum, data.diamondNum, data.gameTimes, data.currentLevel, data.currentLevelData, gc.player.Hp, gc.player.HpValue);
+        if (gc.enemy != null) state += string.Format(" | enemy {0} {1}/{2}", gc.enemy.Name, gc.enemy.Hp, gc.enemy.HpValue);
+        state += " | fight " + gc.player.fightState;
+        if (Time.timeScale == 0f) state += " | time frozen";
+        GuideManager guide = GameObject.Find("GuidePanel").GetComponent<GuideManager>();
+        if (guide.img.gameObject.activeInHierarchy) state += " | guide: " + (guide.handTrans2.gameObject.activeInHierarchy ? guide.handTxt2.text : guide.handTxt.text);
+        return state;
+    }
+}
