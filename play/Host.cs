@@ -20,9 +20,15 @@ public static class Host
     /// <summary>Builds and loads a fresh scene with the saves in prefsFile (null: fresh saves in memory).</summary>
     public static void Start(string prefsFile)
     {
+        PlayerPrefs.UseFile(prefsFile);
+        Load();
+    }
+
+    /// <summary>Builds and loads a fresh scene on the saves there are, as a new run of the program does.</summary>
+    public static void Load()
+    {
         Engine.Unload();
         RestoreStatics();
-        PlayerPrefs.UseFile(prefsFile);
         Debug.Lines.Clear();
         AudioSource.Played.Clear();
         VELMENEX.GSA.Api.Recorded.Clear();

@@ -189,6 +189,7 @@ public static class Scene
     static BaseEnemy Enemy<T>(int id, string clips, bool boss = false, float hp = 1f) where T : BaseEnemy, new()
     {
         GameObject go = Prefab(typeof(T).Name.Substring(5));
+        go.transform.position = new Vector3(7.5f, 1.6f, 0);
         go.AddComponent<SpriteRenderer>();
         T enemy = go.AddComponent<T>();
         enemy.ID = id;

@@ -428,7 +428,7 @@ public class Player : MonoBehaviour
             score = 3;
         }
         //获得关卡难度分数增量
-        int getDiamond = (score - levelDegree) * 20;
+        int getDiamond = Mathf.Max(score - levelDegree, 0) * 20;
         if (score >= levelDegree)
         {
             PlayerPrefs.SetInt("Level" + GameData.Instance.currentLevel, score);
