@@ -101,7 +101,7 @@ public static class Host
         return "";
     }
 
-    /// <summary>A button by behaviour and field name, or by object name inside it; "guide" is the guide's copy.</summary>
+    /// <summary>A button by behaviour and field name, or by object name inside it, a shown one first; "guide" is the guide's copy.</summary>
     public static Button FindButton(string owner, string name)
     {
         if (owner == "guide") return GameObject.Find("GuidePanel").GetComponent<GuideManager>().img.GetComponentInChildren<Button>();
@@ -112,18 +112,15 @@ public static class Host
         if (value is GameObject fg) return fg.GetComponent<Button>();
         var places = new List<GameObject> { c.gameObject };
         places.AddRange(c.GetType().GetFields().Select(f => f.GetValue(c)).OfType<Component>().Select(x => x.gameObject));
-        return places.Select(p => Named(p.transform, name)).FirstOrDefault(b => b != null);
+        var found = places.SelectMany(p => Named(p.transform, name)).ToList();
+        return found.FirstOrDefault(b => b.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
     }
 
-    static Button Named(Transform t, string name)
+    static IEnumerable<Button> Named(Transform t, string name)
     {
-        if (t.name == name && t.GetComponent<Button>() != null) return t.GetComponent<Button>();
+        if (t.name == name && t.GetComponent<Button>() != null) yield return t.GetComponent<Button>();
         foreach (Transform child in t)
-        {
-            Button b = Named(child, name);
-            if (b != null) return b;
-        }
-        return null;
+            foreach (Button b in Named(child, name)) yield return b;
     }
 
     public static string State()
