@@ -232,4 +232,55 @@ public class FightJobTests : GameTest
         Fight(() => ResultShown);
         Assert.False(AdManager.Instance.commitPanel.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void TheTutorialGuidesEachFirstStepAndSavesIt()
+    {
+        StartLevel();
+        GuideManager guide = GuideManager.Instance;
+        Fight(() => Time.timeScale == 0f);
+        Assert.Equal("点击防御", guide.handTxt.text);
+        Wait(1f);
+        Assert.Equal(0f, Time.timeScale);
+        Press("J");
+        Assert.Equal(1f, Time.timeScale);
+        Fight(() => ResultShown);
+        Assert.Equal(1, PlayerPrefs.GetInt("GuideA"));
+        Click("ResultPanel", "closeBtn");
+        Wait(0.5f);
+        foreach (string step in new[] { "升级属性", "升级血量", "升级攻击力" })
+        {
+            Wait(0.5f);
+            Assert.Equal(step, guide.handTxt.text);
+            Click("guide", "");
+        }
+        Assert.Equal(1, PlayerPrefs.GetInt("GuideB"));
+        Assert.True(Panel<MainPanel>().factoryBtn.interactable);
+
+        Start("GuideA", 1, "GuideB", 1, "CurrentLevelData", 3);
+        foreach (string step in new[] { "抽取装备", "点击抽取", "点击详情", "点击装备" })
+        {
+            Wait(1.5f);
+            Assert.Equal(step, GuideManager.Instance.handTxt.text);
+            Click("guide", "");
+        }
+        Assert.Equal(1, PlayerPrefs.GetInt("GuideC"));
+        Assert.NotNull(Hero.equipmentDrink);
+        StartLevel();
+        var game = Panel<GamePanel>();
+        Fight(() => game.angerFillPanelObj.activeSelf);
+        Click("GamePanel", "angerTipCloseBtn");
+        Press("J");
+        WaitUntil(() => Hero.isSkill && !Hero.isAttack);
+        Press("Space");
+        Assert.Equal(1, PlayerPrefs.GetInt("GuideD"));
+
+        Start("GuideA", 1, "GuideB", 1, "GuideC", 1, "GuideD", 1, "CurrentLevelData", 4);
+        StartLevel();
+        Assert.Equal("查看属性", GuideManager.Instance.handTxt2.text);
+        Click("guide", "");
+        Assert.True(Panel<GamePanel>().infoGuideObj.activeSelf);
+        Click("GamePanel", "infoPanelCloseBtn");
+        Assert.Equal(1, PlayerPrefs.GetInt("GuideE"));
+    }
 }

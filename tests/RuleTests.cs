@@ -1,0 +1,209 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The rules the jobs rest on, each through the game's own code in the running scene.</summary>
+public class RuleTests : GameTest
+{
+    [Fact]
+    public void HitsLoseTheDefenceDoubleOnACritAndKeepATenthOfTheAttack()
+    {
+        Start(Guided);
+        StartLevel();
+        BaseEnemy enemy = Game.enemy;
+        int Hit(int attack, float crit, int kind)
+        {
+            Hero.critPercent = crit;
+            enemy.Hp = 10000;
+            GameController.EventDispatcher.DispatchEvent("attacktosky", attack, 0f, kind);
+            return 10000 - enemy.Hp;
+        }
+        Assert.Equal(100 - enemy.PunchDefence, Hit(100, 0f, 0));
+        Assert.Equal(100 - enemy.KickDefence, Hit(100, 0f, 1));
+        Assert.Equal(2 * (100 - enemy.PunchDefence), Hit(100, 1f, 0));
+        enemy.PunchDefence = 40;
+        Assert.Equal(3, Hit(30, 0f, 0));
+        Assert.Equal(6, Hit(30, 1f, 0));
+        Game.gameModel = GameModel.Exercise;
+        Assert.Equal(0, Hit(100, 0f, 0));
+    }
+
+    [Fact]
+    public void BeforeTheFirstGuideEveryEnemyHas25HpAndEveryHitDoes5()
+    {
+        StartLevel();
+        Assert.Equal(25, Game.enemy.Hp);
+        GameController.EventDispatcher.DispatchEvent("attacktosky", 500, 0f, 0);
+        Assert.Equal(20, Game.enemy.Hp);
+    }
+
+    [Fact]
+    public void GuardedHitsRoundDownAndAnUnguardedHitCostsItAll()
+    {
+        Start(Guided);
+        StartLevel();
+        int Hurt(int damage)
+        {
+            int hp = Hero.Hp;
+            GameController.EventDispatcher.DispatchEvent("playerhurt", damage);
+            WaitUntil(() => HeroIdle && !Hero.isHurt && !Hero.isDefensed || Hero.animtor.GetCurrentAnimatorStateInfo(0).IsName("hurt"), 2);
+            return hp - Hero.Hp;
+        }
+        GamePanel.defenseAtkType = 1;
+        Hero.Defense(true);
+        Assert.Equal(0, Hurt(3));
+        Hero.Defense(false);
+        Assert.Equal(1, Hurt(3));
+        Assert.Equal(3, Hurt(3));
+        Assert.True(Hero.isHurt);
+    }
+
+    /// <summary>Finishes the chosen level with the given share of HP left; returns the diamonds the result offers.</summary>
+    static int Finish(int level, float hpLeft)
+    {
+        Data.currentLevel = level;
+        StartLevel();
+        Hero.Hp = (int)(Hero.HpValue * hpLeft);
+        Hero.ChallengeSuccess();
+        WaitUntil(() => ResultShown);
+        var result = Panel<ResultPanel>();
+        int diamonds = result.diamondObj.activeSelf ? int.Parse(result.diaTxt.text) : 0;
+        Click("ResultPanel", "closeBtn");
+        Wait(0.5f);
+        return diamonds;
+    }
+
+    [Fact]
+    public void StarsComeFromHpLeftAndOnlyABetterStarCountPaysDiamonds()
+    {
+        Start(Guided, "CurrentLevelData", 9, "Level1", 2);
+        Assert.Equal(40, Finish(2, 0.5f));
+        Assert.Equal(2, PlayerPrefs.GetInt("Level2"));
+        Assert.Equal(20, Finish(3, 0.49f));
+        Assert.Equal(1, PlayerPrefs.GetInt("Level3"));
+        Assert.Equal(0, Finish(1, 0.49f));
+        Assert.Equal(2, PlayerPrefs.GetInt("Level1"));
+        Assert.Equal(20, Finish(1, 0.8f));
+        Assert.Equal(3, PlayerPrefs.GetInt("Level1"));
+        Assert.Equal(80, Data.diamondNum);
+        Assert.Equal(9, Data.currentLevelData);
+    }
+
+    [Fact]
+    public void EveryFifthLevelClearedUnlocksTheNextSkillUpToTheSixth()
+    {
+        Start(Guided, "CurrentLevelData", 10);
+        Finish(10, 1f);
+        Assert.Equal("0,1,0,0,0,0", string.Join(",", Data.unlockSkillDatas));
+        Assert.True(Panel<NewSkillPanel>().skillItems[1].activeSelf);
+        Assert.Equal(11, PlayerPrefs.GetInt("CurrentLevelData"));
+        Start(Guided, "CurrentLevelData", 9);
+        Finish(9, 1f);
+        Assert.Equal("0,0,0,0,0,0", string.Join(",", Data.unlockSkillDatas));
+        Start(Guided, "CurrentLevelData", 35);
+        Finish(35, 1f);
+        Assert.Equal("0,0,0,0,0,0", string.Join(",", Data.unlockSkillDatas));
+        Assert.False(Shown<NewSkillPanel>());
+    }
+
+    [Fact]
+    public void OnlyUnlockedSkillsMatchTheEndOfTheInputAndSomeClearIt()
+    {
+        Start("UnlockSkills", "1,0,1,0,1,0");
+        Assert.True(Data.CheckSkill("baaa", out string name));
+        Assert.Equal("boxctn", name);
+        Assert.False(Data.IsClearBtnStr(name));
+        Assert.False(Data.CheckSkill("bbb", out name));
+        Assert.Equal("", name);
+        Assert.True(Data.CheckSkill("aba", out name) && Data.IsClearBtnStr(name));
+        Assert.True(Data.CheckSkill("b-a-a-a", out name));
+        Assert.Equal("boxslq_ex", name);
+        Assert.False(Data.CheckSkill("aab", out _));
+    }
+
+    [Fact]
+    public void TimeAwayPaysAtMostTheCoinCapAndEightEnergyAndKeepsTheRest()
+    {
+        Start("PlayerLevel", 3, "OffLineDate", Stamp(DateTime.Now.AddHours(-10)), "GameTimes", 0, "GameTimesDate", Stamp(DateTime.Now.AddHours(-10)));
+        Assert.Equal("83", Panel<MainPanel>().offLineTxt.text);
+        Assert.Equal(8, Data.gameTimes);
+        Start("OffLineDate", Stamp(DateTime.Now.AddMinutes(-90)), "OffLineTime", 1799f, "OffLineCoin", 10);
+        Assert.Equal("31", Panel<MainPanel>().offLineTxt.text);
+        Wait(2f);
+        Assert.Equal("52", Panel<MainPanel>().offLineTxt.text);
+    }
+
+    [Fact]
+    public void FreeDrawsWaitOutTheirCooldownAcrossRestarts()
+    {
+        Start(Guided, "IsFreeCoin", 0, "TargetFreeCoinTime", Stamp(DateTime.Now.AddMinutes(10)), "IsFreeDia", 0, "TargetFreeDiaTime", Stamp(DateTime.Now.AddMinutes(-1)));
+        var shop = Panel<ShopPanel>();
+        Assert.False(shop.freeCoinObj.activeSelf);
+        Assert.True(shop.freeDiaObj.activeSelf);
+        Assert.True(Panel<MainPanel>().shopTipObj.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("IsFreeDia"));
+        Click("MainPanel", "restaurantBtn");
+        Click("ShopPanel", "DiamondBtn");
+        int[] target = PlayerPrefs.GetString("TargetFreeDiaTime").Split('-').Select(int.Parse).ToArray();
+        var due = new DateTime(target[0], target[1], target[2], target[3], target[4], target[5]);
+        Assert.InRange((due - DateTime.Now).TotalMinutes, 359, 361);
+        Wait(1.5f);
+        Assert.False(Panel<MainPanel>().shopTipObj.activeSelf);
+    }
+
+    [Fact]
+    public void SellingACopyOfTheWornDrinkKeepsItOnUntilTheLastOneGoes()
+    {
+        Start(Guided, "DrinkEquipments", "7,7", "UsingEquipment", 7);
+        for (int sale = 1; sale <= 2; sale++)
+        {
+            Click("MainPanel", "houseBtn");
+            Click("HousePanel", "Ebtn");
+            Click("DetailPanel", "sellBtn");
+            Click("DetailPanel", "tipSureBtn");
+            Assert.Equal(40 * sale, Data.coinNum);
+            Assert.Equal(sale == 1, Hero.equipmentDrink != null);
+            Wait(0.5f);
+        }
+        Assert.Equal(-1, PlayerPrefs.GetInt("UsingEquipment"));
+    }
+
+    [Fact]
+    public void TablesLoadEveryRowAndFindRowsByKey()
+    {
+        Assert.Equal(40, Table<LevelData>.values.Count);
+        Assert.All(Table<LevelData>.values, level =>
+        {
+            Assert.All(level.GetEnemyArray(), id => Assert.True(Game.enemyDic.ContainsKey(id)));
+            Assert.True(Game.enemyDic[level.Enemy10].isBoss);
+        });
+        Assert.Equal(new[] { 3, 11 }, Table<LevelData>.Find(1).GetEnemyArray().Distinct());
+        Assert.Equal(40, Table<LevelEnemy>.values.Count);
+        Assert.NotNull(Table<LevelEnemy>.Find(25));
+        Assert.Null(Table<LevelEnemy>.Find(41));
+        Assert.Equal((700, 95), (Table<PlayerLevel>.Find(1).Hp, Table<PlayerLevel>.Find(1).Attack));
+        Assert.Equal(20, Table<PlayerLevel>.values.Count);
+    }
+
+    [Fact]
+    public void EventsReachOnlyTheListenersOfTheirNameAndType()
+    {
+        var events = new GameEventDispatcher();
+        int total = 0;
+        string text = null;
+        Action<GameEvent<int>> add = e => total += e.data;
+        events.AddEventListener("hit", add);
+        events.AddEventListener<GameEvent<string>>("hit", e => text = e.data);
+        events.AddEventListener<GameEvent<int>>("miss", e => total += 100);
+        events.AddEventListener<GameEvent<int, float, int>>("hit", e => total += e.first + (int)e.second + e.third);
+        events.DispatchEvent("hit", 5);
+        Assert.Equal((5, null), (total, text));
+        events.DispatchEvent("hit", 1, 2f, 3);
+        Assert.Equal(11, total);
+        events.RemoveEventListener("hit", add);
+        events.DispatchEvent("hit", 5);
+        events.DispatchEvent("hit", "x");
+        Assert.Equal((11, "x"), (total, text));
+    }
+}
