@@ -47,7 +47,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly && (t.Assembly == typeof(Object).Assembly || (f.IsPublic && Serializable(f.FieldType))))
+                    if (f.GetCustomAttribute<NonSerializedAttribute>() == null && !f.IsInitOnly && (t.Assembly == typeof(Object).Assembly || (f.IsPublic && Serializable(f.FieldType))))
                         yield return f;
         }
 
