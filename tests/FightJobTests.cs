@@ -10,6 +10,7 @@ public class FightJobTests : GameTest
     {
         Start(Guided);
         StartLevel();
+        Assert.Equal(7, Data.gameTimes);
         Fight(() => ResultShown);
 
         var result = Panel<ResultPanel>();
@@ -45,6 +46,7 @@ public class FightJobTests : GameTest
         Start(Guided);
         StartLevel();
         Assert.Equal(Game.enemy.AttackValue / 4, Guard(true));
+        Assert.NotEmpty(TJ.DevKit.Vibrator.Vibrations);
         Assert.Equal(Game.enemy.AttackValue / 2, Guard(false));
 
         Fight(() => Hero.fightState == FightState.Defense && GamePanel.isDefense && HeroIdle);
@@ -148,6 +150,7 @@ public class FightJobTests : GameTest
         Start(Guided);
         StartLevel();
         Combo("K", "J", "K");
+        Assert.Equal((0, 0f), (GamePanel.combTimes, Panel<GamePanel>().combImg.fillAmount));
         bool played = false;
         for (int i = 0; i < 90; i++) { Engine.Step(Host.FrameTime); played |= Hero.animtor.GetCurrentAnimatorStateInfo(0).IsName("kickshun"); }
         Assert.False(played);

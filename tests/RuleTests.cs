@@ -128,9 +128,9 @@ public class RuleTests : GameTest
         Start("PlayerLevel", 3, "OffLineDate", Stamp(DateTime.Now.AddHours(-10)), "GameTimes", 0, "GameTimesDate", Stamp(DateTime.Now.AddHours(-10)));
         Assert.Equal("83", Panel<MainPanel>().offLineTxt.text);
         Assert.Equal(8, Data.gameTimes);
-        Start("OffLineDate", Stamp(DateTime.Now.AddMinutes(-90)), "OffLineTime", 1799f, "OffLineCoin", 10);
+        Start("OffLineDate", Stamp(DateTime.Now.AddMinutes(-90)), "OffLineTime", 1780f, "OffLineCoin", 10);
         Assert.Equal("31", Panel<MainPanel>().offLineTxt.text);
-        Wait(2f);
+        Wait(21f);
         Assert.Equal("52", Panel<MainPanel>().offLineTxt.text);
     }
 
@@ -167,6 +167,17 @@ public class RuleTests : GameTest
             Wait(0.5f);
         }
         Assert.Equal(-1, PlayerPrefs.GetInt("UsingEquipment"));
+    }
+
+    [Fact]
+    public void AVibrationCoolsDownForAFrame()
+    {
+        Game.NativeShock(0.1f);
+        Game.NativeShock();
+        Assert.Equal(new long[] { 100 }, TJ.DevKit.Vibrator.Vibrations);
+        Wait(0.05f);
+        Game.NativeShock();
+        Assert.Equal(2, TJ.DevKit.Vibrator.Vibrations.Count);
     }
 
     [Fact]
