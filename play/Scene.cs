@@ -123,7 +123,7 @@ public static class Scene
         var lucky = Panel<LuckyPanel>(false);
         lucky.fourStarDrinks = gc.drinkItems.Where(d => d.StarLevel == 4).ToArray();
         lucky.ps = Child("ps", lucky.gameObject, false).AddComponent<ParticleSystem>();
-        Panel<SettingPanel>(true);
+        var settings = Panel<SettingPanel>(true);
         Panel<NewSkillPanel>(false);
         Panel<GymPanel>(false);
         var house = Panel<HousePanel>(false);
@@ -153,13 +153,11 @@ public static class Scene
         foreach (GameObject inactive in new[]
         {
             game.exercisePanelImg.gameObject, game.bossComingObj, game.angerInsertRecttrans.gameObject, shop.getPanelTrans.gameObject,
-            detail.tipPanelTrans.gameObject, lucky.getPanelTrans.gameObject, Find<SettingPanel>().settingPanelTrans.gameObject,
+            detail.tipPanelTrans.gameObject, lucky.getPanelTrans.gameObject, settings.settingPanelTrans.gameObject,
             house.useMarkObj,
         })
             inactive.SetActive(false);
     }
-
-    static T Find<T>() where T : Component => canvas.GetComponentInChildren<T>();
 
     static GameObject Child(string name, GameObject parent, bool active = true)
     {
