@@ -86,12 +86,11 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
-        [NonSerialized] public bool isPlaying;
 
         static void Record(AudioClip c) { if (c != null && AudioListener.volume > 0f) Played.Add(c.name); }
 
-        public void Play() { isPlaying = true; Record(clip); }
-        public void Stop() => isPlaying = false;
+        public void Play() => Record(clip);
+        public void Stop() { }
         public void PlayOneShot(AudioClip c, float volumeScale) => Record(c);
         public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) => Record(c);
     }

@@ -152,7 +152,6 @@ namespace UnityEngine
             get { float r = euler.z * Mathf.PI / 180f; return new Vector3(-Mathf.Sin(r), Mathf.Cos(r), 0); }
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
         public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
