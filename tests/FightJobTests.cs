@@ -143,6 +143,7 @@ public class FightJobTests : GameTest
         StartLevel();
         int enemyHp = Game.enemy.Hp;
         Combo("K", "J", "K");
+        Assert.Equal("", Hero.combskill);
         WaitUntil(() => Hero.animtor.GetCurrentAnimatorStateInfo(0).IsName("kickshun"), 2);
         WaitUntil(() => !Hero.isAttack, 3);
         Assert.True(Game.enemy.Hp < enemyHp);
@@ -150,7 +151,7 @@ public class FightJobTests : GameTest
         Start(Guided);
         StartLevel();
         Combo("K", "J", "K");
-        Assert.Equal((0, 0f), (GamePanel.combTimes, Panel<GamePanel>().combImg.fillAmount));
+        Assert.Equal(("bab", 0, 0f), (Hero.combskill, GamePanel.combTimes, Panel<GamePanel>().combImg.fillAmount));
         bool played = false;
         for (int i = 0; i < 90; i++) { Engine.Step(Host.FrameTime); played |= Hero.animtor.GetCurrentAnimatorStateInfo(0).IsName("kickshun"); }
         Assert.False(played);
