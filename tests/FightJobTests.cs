@@ -20,7 +20,7 @@ public class FightJobTests : GameTest
         Assert.Equal("4", result.coinTxt.text);
         Assert.Equal((stars * 20).ToString(), result.diaTxt.text);
         Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevelData"));
-        Assert.Contains("Sound/警报", AudioSource.Played);
+        Assert.Contains(AudioSource.Played, p => p.clip == "Sound/警报");
         Click("ResultPanel", "closeBtn");
         Assert.Equal(Data.levelCoinNum + 4, Data.coinNum);
         Assert.Equal(stars * 20, Data.diamondNum);

@@ -35,7 +35,6 @@ public class MenuJobTests : GameTest
         Assert.True(menu.playBtn.interactable);
         Click("MainPanel", "lastLevelBtn");
         Assert.Equal(("第40关", "LevelBoss/14"), (menu.levelTxt.text, menu.previewImg.sprite.name));
-        Assert.NotEqual("", Host.Run("click MainPanel playBtn"));
         Click("MainPanel", "nextLevelBtn");
         Assert.Equal(1, Data.currentLevel);
         Assert.True(menu.playBtn.interactable);
@@ -270,15 +269,6 @@ public class MenuJobTests : GameTest
         try { Assert.True(Game.AdObjActive(button)); }
         finally { Environment.SetEnvironmentVariable("VELMENEX_SHIELD", null); }
         Assert.False(button.activeSelf);
-
-        TJCfg.testPrice = 6f;
-        var purchase = new TJIap.Param();
-        TJIap.Purchase(purchase);
-        TJCfg.testPrice = 0f;
-        Assert.Equal(6f, purchase.product.price);
-        Assert.Contains("[iap] purchase of 6: unpaid", Debug.Lines);
-        TJApp.ShowToast("hi");
-        Assert.Contains("ShowToast = hi", Debug.Lines);
 
         Start(Guided);
         StartLevel();

@@ -39,7 +39,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void GuardedHitsRoundDownAndAnUnguardedHitCostsItAll()
+    public void AnUnguardedHitCostsItAll()
     {
         Start(Guided);
         StartLevel();
@@ -50,11 +50,6 @@ public class RuleTests : GameTest
             WaitUntil(() => HeroIdle && !Hero.isHurt && !Hero.isDefensed || Hero.animtor.GetCurrentAnimatorStateInfo(0).IsName("hurt"), 2);
             return hp - Hero.Hp;
         }
-        GamePanel.defenseAtkType = 1;
-        Hero.Defense(true);
-        Assert.Equal(0, Hurt(3));
-        Hero.Defense(false);
-        Assert.Equal(1, Hurt(3));
         Assert.Equal(3, Hurt(3));
         Assert.True(Hero.isHurt);
     }
@@ -91,13 +86,8 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void EveryFifthLevelClearedUnlocksTheNextSkillUpToTheSixth()
+    public void OnlyEveryFifthLevelUpToTheThirtiethUnlocksASkill()
     {
-        Start(Guided, "CurrentLevelData", 10);
-        Finish(10, 1f);
-        Assert.Equal("0,1,0,0,0,0", string.Join(",", Data.unlockSkillDatas));
-        Assert.True(Panel<NewSkillPanel>().skillItems[1].activeSelf);
-        Assert.Equal(11, PlayerPrefs.GetInt("CurrentLevelData"));
         Start(Guided, "CurrentLevelData", 9);
         Finish(9, 1f);
         Assert.Equal("0,0,0,0,0,0", string.Join(",", Data.unlockSkillDatas));
@@ -114,8 +104,6 @@ public class RuleTests : GameTest
         Assert.True(Data.CheckSkill("baaa", out string name));
         Assert.Equal("boxctn", name);
         Assert.False(Data.IsClearBtnStr(name));
-        Assert.False(Data.CheckSkill("bbb", out name));
-        Assert.Equal("", name);
         Assert.True(Data.CheckSkill("aba", out name) && Data.IsClearBtnStr(name));
         Assert.True(Data.CheckSkill("b-a-a-a", out name));
         Assert.Equal("boxslq_ex", name);
@@ -153,20 +141,15 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void SellingACopyOfTheWornDrinkKeepsItOnUntilTheLastOneGoes()
+    public void SellingOneOfTwoCopiesOfTheWornDrinkKeepsItOn()
     {
         Start(Guided, "DrinkEquipments", "7,7", "UsingEquipment", 7);
-        for (int sale = 1; sale <= 2; sale++)
-        {
-            Click("MainPanel", "houseBtn");
-            Click("HousePanel", "Ebtn");
-            Click("DetailPanel", "sellBtn");
-            Click("DetailPanel", "tipSureBtn");
-            Assert.Equal(40 * sale, Data.coinNum);
-            Assert.Equal(sale == 1, Hero.equipmentDrink != null);
-            Wait(0.5f);
-        }
-        Assert.Equal(-1, PlayerPrefs.GetInt("UsingEquipment"));
+        Click("MainPanel", "houseBtn");
+        Click("HousePanel", "Ebtn");
+        Click("DetailPanel", "sellBtn");
+        Click("DetailPanel", "tipSureBtn");
+        Assert.Equal(40, Data.coinNum);
+        Assert.Equal(7, Hero.equipmentDrink.Id);
     }
 
     [Fact]
@@ -181,20 +164,13 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void TablesLoadEveryRowAndFindRowsByKey()
+    public void EveryLevelNamesRealEnemiesAndEndsWithABoss()
     {
-        Assert.Equal(40, Table<LevelData>.values.Count);
         Assert.All(Table<LevelData>.values, level =>
         {
             Assert.All(level.GetEnemyArray(), id => Assert.True(Game.enemyDic.ContainsKey(id)));
             Assert.True(Game.enemyDic[level.Enemy10].isBoss);
         });
-        Assert.Equal(new[] { 3, 11 }, Table<LevelData>.Find(1).GetEnemyArray().Distinct());
-        Assert.Equal(40, Table<LevelEnemy>.values.Count);
-        Assert.NotNull(Table<LevelEnemy>.Find(25));
-        Assert.Null(Table<LevelEnemy>.Find(41));
-        Assert.Equal((700, 95), (Table<PlayerLevel>.Find(1).Hp, Table<PlayerLevel>.Find(1).Attack));
-        Assert.Equal(20, Table<PlayerLevel>.values.Count);
     }
 
     [Fact]

@@ -79,20 +79,20 @@ namespace UnityEngine
         public static float volume = 1f;
     }
 
-    /// <summary>Plays nothing: each clip that would be heard is recorded in Played.</summary>
+    /// <summary>Plays nothing: each clip played is recorded in Played with the volume it is heard at (0 when muted).</summary>
     public class AudioSource : Behaviour
     {
-        public static readonly List<string> Played = new List<string>();
+        public static readonly List<(string clip, float volume)> Played = new List<(string, float)>();
 
         public AudioClip clip;
         public bool loop;
 
-        static void Record(AudioClip c) { if (c != null && AudioListener.volume > 0f) Played.Add(c.name); }
+        static void Record(AudioClip c, float volume) { if (c != null) Played.Add((c.name, volume * AudioListener.volume)); }
 
-        public void Play() => Record(clip);
+        public void Play() => Record(clip, 1f);
         public void Stop() { }
-        public void PlayOneShot(AudioClip c, float volumeScale) => Record(c);
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) => Record(c);
+        public void PlayOneShot(AudioClip c, float volumeScale) => Record(c, volumeScale);
+        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) => Record(c, volume);
     }
 
     /// <summary>Java bridge: never reached off Android.</summary>
