@@ -1,5 +1,5 @@
 // The host's part: builds and loads a fresh scene, runs frames of fixed length and carries out the
-// typed commands (keys, clicks, waiting, pause and resume, state, quit).
+// typed commands (keys, clicks, waiting, pause and resume, state, a panel's contents, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,7 +13,7 @@ public static class Host
 {
     public const float FrameTime = 1f / 60f;
 
-    public const string Help = "commands: press|hold|release <key>, click <panel> <button>, click guide, wait <seconds>, pause, resume, state, quit";
+    public const string Help = "commands: press|hold|release <key>, click <panel> <button> [n], click guide, wait <seconds>, pause, resume, state, show <panel>, quit";
 
     static Dictionary<FieldInfo, object> statics;
 
@@ -71,7 +71,7 @@ public static class Host
                 Engine.Step(FrameTime);
                 return "";
             case "click":
-                return Click(w.Length > 1 ? w[1] : "", w.Length > 2 ? w[2] : "");
+                return Click(w.Length > 1 ? w[1] : "", w.Length > 2 ? w[2] : "", w.Length > 3 && int.TryParse(w[3], out int n) ? n : 1);
             case "wait":
                 Wait(w.Length > 1 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float s) ? s : 1f);
                 return "";
@@ -82,6 +82,8 @@ public static class Host
                 return "";
             case "state":
                 return State();
+            case "show":
+                return Show(w.Length > 1 ? w[1] : "");
             case "quit":
                 Application.Quit();
                 return "";
@@ -90,31 +92,45 @@ public static class Host
         }
     }
 
-    static string Click(string owner, string name)
+    static string Click(string owner, string name, int n)
     {
-        Button button = FindButton(owner, name);
-        if (button == null) return "no button " + owner + " " + name;
-        if (!button.gameObject.activeInHierarchy || !button.interactable) return owner + " " + name + " can't be clicked now";
+        Button button = FindButton(owner, name, n);
+        if (button == null) return "no button " + owner + " " + name + (n > 1 ? " " + n : "");
+        if (!button.gameObject.activeInHierarchy || !button.interactable || Blocked(button.transform)) return owner + " " + name + " can't be clicked now";
         try { button.onClick.Invoke(); }
         catch (Exception e) { Debug.LogException(e); }
         Engine.Step(FrameTime);
         return "";
     }
 
-    /// <summary>A button by behaviour and field name, or by object name inside it, a shown one first; "guide" is the guide's copy.</summary>
-    public static Button FindButton(string owner, string name)
+    /// <summary>
+    /// A button by behaviour and field name, or by object name inside it: the n-th shown one, or the
+    /// first found when none is shown; "guide" is the guide's copy.
+    /// </summary>
+    public static Button FindButton(string owner, string name, int n = 1)
     {
         if (owner == "guide") return GameObject.Find("GuidePanel").GetComponent<GuideManager>().img.GetComponentInChildren<Button>();
-        Component c = Engine.Components.FirstOrDefault(x => x.GetType().Name == owner && x.gameObject.InScene);
-        if (c == null) return null;
-        object value = c.GetType().GetField(name)?.GetValue(c);
-        if (value is Component fc) return fc.GetComponent<Button>();
-        if (value is GameObject fg) return fg.GetComponent<Button>();
-        var places = new List<GameObject> { c.gameObject };
-        places.AddRange(c.GetType().GetFields().Select(f => f.GetValue(c)).OfType<Component>().Select(x => x.gameObject));
-        var found = places.SelectMany(p => Named(p.transform, name)).ToList();
-        return found.FirstOrDefault(b => b.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
+        var found = new List<Button>();
+        foreach (Component c in Engine.Components.Where(x => x.GetType().Name == owner && x.gameObject.InScene).ToList())
+        {
+            object value = c.GetType().GetField(name)?.GetValue(c);
+            if (value is Component || value is GameObject)
+            {
+                found.Add(((value as Component)?.gameObject ?? (GameObject)value).GetComponent<Button>());
+                continue;
+            }
+            var places = new List<GameObject> { c.gameObject };
+            places.AddRange(c.GetType().GetFields().Select(f => f.GetValue(c)).OfType<Component>().Select(x => x.gameObject));
+            found.AddRange(places.SelectMany(p => Named(p.transform, name)));
+        }
+        found = found.Where(b => b != null).Distinct().ToList();
+        var shown = found.Where(b => b.gameObject.activeInHierarchy).ToList();
+        return n <= shown.Count ? shown[n - 1] : n == 1 ? found.FirstOrDefault() : null;
     }
+
+    /// <summary>Taps don't reach a button under a CanvasGroup that blocks no raycasts, or under a disabled GraphicRaycaster.</summary>
+    static bool Blocked(Transform t) =>
+        t != null && (t.GetComponent<CanvasGroup>()?.blocksRaycasts == false || t.GetComponent<GraphicRaycaster>()?.enabled == false || Blocked(t.parent));
 
     static IEnumerable<Button> Named(Transform t, string name)
     {
@@ -135,6 +151,29 @@ public static class Host
         if (Time.timeScale == 0f) state += " | time frozen";
         GuideManager guide = GameObject.Find("GuidePanel").GetComponent<GuideManager>();
         if (guide.img.gameObject.activeInHierarchy) state += " | guide: " + (guide.handTrans2.gameObject.activeInHierarchy ? guide.handTxt2.text : guide.handTxt.text);
+        Transform tip = gc.uiCanvas.Cast<Transform>().LastOrDefault(t => t.name == "Tip(Clone)" && t.gameObject.activeInHierarchy);
+        if (tip != null) state += " | tip: " + tip.GetComponentInChildren<Text>().text;
         return state;
+    }
+
+    /// <summary>What a shown panel displays: each shown object under it (not one whose image or text is off), indented by depth, with its text.</summary>
+    static string Show(string panel)
+    {
+        Component c = Engine.Components.FirstOrDefault(x => x.GetType().Name == panel && x.gameObject.activeInHierarchy);
+        if (c == null) return "no shown panel " + panel;
+        var lines = new List<string>();
+        void Add(Transform t, int depth)
+        {
+            foreach (Transform child in t)
+            {
+                if (!child.gameObject.activeSelf) continue;
+                Text text = child.GetComponent<Text>();
+                if (child.GetComponent<Graphic>()?.enabled != false)
+                    lines.Add(new string(' ', 2 * depth) + child.name + (text != null ? ": " + text.text.Replace("\n", " ") : ""));
+                Add(child, depth + 1);
+            }
+        }
+        Add(c.transform, 0);
+        return string.Join(Environment.NewLine, lines);
     }
 }

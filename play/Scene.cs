@@ -39,12 +39,13 @@ public static class Scene
         ("ResultPanel", "successPanel", "stars coinObj diamondObj coinTxt diaTxt sucDoubleBtn"),
         ("GamePanel", "exercisePanelImg", "exercisePanel exerciseSureBtn"),
         ("GamePanel", "skillPanel", "skillPanelCloseBtn skillItems emptyTipObj"),
-        ("GamePanel", "infoPanel", "infoPanelCloseBtn playerRecttrans enemyRecttrans infoGuideObj equipItem infoEnmeyObj"),
+        ("GamePanel", "infoPanel", "infoPanelCloseBtn playerRecttrans enemyRecttrans infoGuideObj equipItem infoEnmeyObj infoPlayerHpTxt infoPlayerAtkTxt infoPlayerAngerTxt infoPlayerCritTxt infoEquipInfoTxt"),
+        ("GamePanel", "infoEnmeyObj", "infoEnemyHpTxt infoEnemyAtkTxt infoEnemyBDefTxt infoEnemyKDefTxt infoEnemyBDefImgs infoEnemyKDefImgs"),
         ("SettingPanel", "settingPanelTrans", "settingPanel settingAudioOn settingAudioOff settingShockOn settingShockOff settingAudioBtn settingShockBtn settingCloseBtn"),
     }.SelectMany(p => p.Item3.Split(' ').Select(f => (p.Item1 + "." + f, p.Item2))).ToDictionary(p => p.Item1, p => p.Item2);
 
     /// <summary>References the game sets while it runs: they start empty.</summary>
-    static readonly HashSet<string> runtime = new HashSet<string> { "enemy", "playerEquipmentDrink", "equipmentDrink", "target", "drinkItem", "spriteRenderer" };
+    static readonly HashSet<string> runtime = new HashSet<string> { "enemy", "playerEquipmentDrink", "equipmentDrink", "target", "drinkItem", "spriteRenderer", "CG", "panelRoot" };
 
     public static void Build()
     {
@@ -104,6 +105,7 @@ public static class Scene
         GameObject arrows = Child("Arrows", main.gameObject);
         Listen(Button(arrows, "lastLevelBtn"), main.LastLevelBtnClick);
         Listen(Button(arrows, "nextLevelBtn"), main.NextLevelBtnClick);
+        main.GR = main.gameObject.AddComponent<GraphicRaycaster>();
 
         var game = Panel<GamePanel>(false);
         game.attackABtn = Button(game.gameObject, "attackABtn");
@@ -154,7 +156,7 @@ public static class Scene
         {
             game.exercisePanelImg.gameObject, game.bossComingObj, game.angerInsertRecttrans.gameObject, shop.getPanelTrans.gameObject,
             detail.tipPanelTrans.gameObject, lucky.getPanelTrans.gameObject, settings.settingPanelTrans.gameObject,
-            house.useMarkObj,
+            settings.settingShockOff, house.useMarkObj,
         })
             inactive.SetActive(false);
     }

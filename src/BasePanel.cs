@@ -4,12 +4,12 @@ using UnityEngine;
 
 /// <summary>
 /// A screen of the UI: fades its CanvasGroup and scales its first child in on OnStart, and fades out
-/// and hides itself on OnEnd. The tweens run on unscaled time.
+/// and hides itself on OnEnd, taking no taps while it fades out. The tweens run on unscaled time.
 /// </summary>
 public class BasePanel : MonoBehaviour
 {
-    public CanvasGroup CG { get; set; }
-    public Transform panelRoot { get; set; }
+    public CanvasGroup CG;
+    public Transform panelRoot;
 
     private Tween fadeTween;
 
@@ -31,6 +31,7 @@ public class BasePanel : MonoBehaviour
     {
         gameObject.SetActive(true);
         fadeTween.Kill();
+        CG.blocksRaycasts = true;
         CG.alpha = 0f;
         panelRoot.localScale = Vector3.one * 0.8f;
         panelRoot.DOScale(1f, 0.2f).SetUpdate(true).SetEase(Ease.OutBack);
@@ -46,9 +47,11 @@ public class BasePanel : MonoBehaviour
     public void OnEnd(Action act = null)
     {
         fadeTween.Kill();
+        CG.blocksRaycasts = false;
         fadeTween = CG.DOFade(0f, 0.2f).SetUpdate(true).OnComplete(() =>
         {
             gameObject.SetActive(false);
+            CG.blocksRaycasts = true;
             if (act != null)
             {
                 act();

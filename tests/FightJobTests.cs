@@ -85,6 +85,7 @@ public class FightJobTests : GameTest
         Click("ResultPanel", "failRelifeBtn");
         Assert.Equal(0, Data.diamondNum);
         Assert.Equal(Hero.HpValue, Hero.Hp);
+        Wait(0.5f);
 
         Fight(() => ResultShown, counter: false);
         Click("ResultPanel", "closeBtn");

@@ -1,6 +1,6 @@
 // Stand-in for the publisher's SDK (VELMENEX app, config, analytics, purchases and ads; TJ.DevKit;
 // TJ.MSGSDK), written from the game's callers. No server is reached: config is synced at once,
-// analytics calls are recorded, purchases always answer unpaid, and a rewarded ad plays at once
+// analytics calls are recorded and printed, purchases always answer unpaid, and a rewarded ad plays at once
 // unless the setting VELMENEX_ADS=none says none is loaded. VELMENEX_SHIELD=1 shields the ads.
 using System;
 using System.Collections.Generic;
@@ -43,12 +43,16 @@ namespace VELMENEX.GSA
         public Dictionary<string, string> dic = new Dictionary<string, string>();
     }
 
-    /// <summary>Records each analytics call as "Kind id" plus its dictionary.</summary>
+    /// <summary>Records each analytics call as "Kind id" plus its dictionary, and prints it.</summary>
     public static class Api
     {
         public static readonly List<(string call, Dictionary<string, string> dic)> Recorded = new List<(string, Dictionary<string, string>)>();
 
-        static void Record(string kind, Param p) => Recorded.Add((kind + " " + p.id, new Dictionary<string, string>(p.dic)));
+        static void Record(string kind, Param p)
+        {
+            Recorded.Add((kind + " " + p.id, new Dictionary<string, string>(p.dic)));
+            Debug.Log("[gsa] " + kind + " " + p.id);
+        }
         public static void Event(Param p) => Record("Event", p);
         public static void EventBegin(Param p) => Record("EventBegin", p);
         public static void EventEnd(Param p) => Record("EventEnd", p);
@@ -128,11 +132,16 @@ namespace TJ.DevKit
 {
     public enum PackageType { 正常包, 审核包 }
 
-    /// <summary>The device's vibration motor: each vibration is recorded.</summary>
+    /// <summary>The device's vibration motor: each vibration is recorded and printed.</summary>
     public class Vibrator
     {
         public static readonly List<long> Vibrations = new List<long>();
-        public void Vibrate(long milliseconds) => Vibrations.Add(milliseconds);
+
+        public void Vibrate(long milliseconds)
+        {
+            Vibrations.Add(milliseconds);
+            Debug.Log("[vibrate] " + milliseconds + " ms");
+        }
     }
 }
 
