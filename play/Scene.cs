@@ -38,9 +38,11 @@ public static class Scene
         ("ResultPanel", "failPanel", "failRelifeBtn failAdBtn"),
         ("ResultPanel", "successPanel", "stars coinObj diamondObj coinTxt diaTxt sucDoubleBtn"),
         ("GamePanel", "exercisePanelImg", "exercisePanel exerciseSureBtn"),
+        ("GamePanel", "exerciseModelObj", "exerciseSkillItems exerciseTxt"),
         ("GamePanel", "skillPanel", "skillPanelCloseBtn skillItems emptyTipObj"),
         ("GamePanel", "infoPanel", "infoPanelCloseBtn playerRecttrans enemyRecttrans infoGuideObj equipItem infoEnmeyObj infoPlayerHpTxt infoPlayerAtkTxt infoPlayerAngerTxt infoPlayerCritTxt infoEquipInfoTxt"),
         ("GamePanel", "infoEnmeyObj", "infoEnemyHpTxt infoEnemyAtkTxt infoEnemyBDefTxt infoEnemyKDefTxt infoEnemyBDefImgs infoEnemyKDefImgs"),
+        ("BossPreview", "UnLockSkillObj", "skillImgs"),
         ("SettingPanel", "settingPanelTrans", "settingPanel settingAudioOn settingAudioOff settingShockOn settingShockOff settingAudioBtn settingShockBtn settingCloseBtn"),
     }.SelectMany(p => p.Item3.Split(' ').Select(f => (p.Item1 + "." + f, p.Item2))).ToDictionary(p => p.Item1, p => p.Item2);
 
@@ -212,8 +214,8 @@ public static class Scene
         d.Name = "饮料" + id;
         d.Code = "drink" + id;
         d.StarLevel = star;
-        d.HpPercent = d.AttackPercent = d.RagePercent = 0.05f * star;
-        d.Crit = 0.02f * star;
+        d.HpPercent = d.AttackPercent = d.RagePercent = star * 5 / 100f;
+        d.Crit = star * 2 / 100f;
         d.CombLenght = new[] { 3, 4, 4, 5, 6 }[star - 1];
         d.description = star + "星饮料";
         return d;

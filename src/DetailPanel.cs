@@ -130,11 +130,11 @@ public class DetailPanel : BasePanel
             // name at 55.
             infoTxt.text = ("<color=#" + fontColors[drinkItem.StarLevel - 1] + "><size=55>" + drinkItem.Name + "</size></color>\n" + drinkItem.description).ToString();
             // Percent fields are fractions: 0.15 shows as 15%.
-            hpTxt.text = "生命+" + drinkItem.HpPercent * 100 +"%";
-            attackTxt.text = "攻击+" + drinkItem.AttackPercent * 100 + "%";
+            hpTxt.text = "生命+" + (drinkItem.HpPercent * 100).ToString("G7") +"%";
+            attackTxt.text = "攻击+" + (drinkItem.AttackPercent * 100).ToString("G7") + "%";
             combTxt.text = "攻击槽" + drinkItem.CombLenght;
-            critTxt.text = "暴击+" + drinkItem.Crit * 100 + "%";
-            airTxt.text = "蓄气+" + drinkItem.RagePercent * 100 + "%";
+            critTxt.text = "暴击+" + (drinkItem.Crit * 100).ToString("G7") + "%";
+            airTxt.text = "蓄气+" + (drinkItem.RagePercent * 100).ToString("G7") + "%";
         }
     }
 

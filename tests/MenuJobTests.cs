@@ -137,6 +137,8 @@ public class MenuJobTests : GameTest
         Click("HousePanel", "Ebtn");
         Assert.True(Shown<DetailPanel>());
         Assert.Equal(3, Panel<DetailPanel>().drinkItem.Id);
+        Run("click HousePanel Ebtn 2");
+        Assert.Equal("生命+15%", Panel<DetailPanel>().hpTxt.text);
     }
 
     [Fact]
