@@ -308,7 +308,7 @@ public class BaseEnemy : MonoBehaviour
         else if (ID == 20)
         {
             float attackum = hurtnum;
-            hurtnum -= attackType == 0 ? PunchDefence : KickDefence;
+            hurtnum -= attackType == 0 || attackType == 4 ? PunchDefence : KickDefence;
             hurtnum *= hurtType == 1 ? 2 : 1;
             hurtnum = Mathf.Clamp(hurtnum, (int)((int)attackum * 0.1f), (int)attackum * 2);
             if (hurtType == 1 && hurtnum == (int)((int)attackum * 0.1f))

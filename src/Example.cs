@@ -38,7 +38,7 @@ public class Example : MonoBehaviour
     void MoveCurve()
     {
         //求中心点坐标
-        Vector3 center = sunrise.position + sunset.position * 0.5f;
+        Vector3 center = (sunrise.position + sunset.position) * 0.5f;
         //主要作用是向上偏移（地球公转），如果需要左右偏移（水平公转），改成x， 如果需要前后公转，改成z
         center += new Vector3(0, 2.5f, 0);
         //求center到太阳初始角度 为a
@@ -53,7 +53,7 @@ public class Example : MonoBehaviour
     void MoveTime()
     {
         //求中心点坐标
-        Vector3 center = sunrise.position + sunset.position * 0.5f;
+        Vector3 center = (sunrise.position + sunset.position) * 0.5f;
         //主要作用是向上偏移（地球公转），如果需要左右偏移（水平公转），改成x， 如果需要前后公转，改成z
         center += new Vector3(0, 10.5f, 0);
         //求center到太阳初始角度 为a
@@ -70,7 +70,7 @@ public class Example : MonoBehaviour
     void MoveDownToUp()
     {
         //求中心点坐标
-        Vector3 center = sunrise.position + sunset.position * 0.5f;
+        Vector3 center = (sunrise.position + sunset.position) * 0.5f;
         //主要作用是向上偏移（地球公转），如果需要左右偏移（水平公转），改成x， 如果需要前后公转，改成z
         center -= new Vector3(0, 1.0f, 0);
         //求center到太阳初始角度 为a
@@ -128,7 +128,7 @@ public class Example : MonoBehaviour
     void SunMove()
     {
         //求中心点坐标
-        Vector3 center = sunrise.position + sunset.position * 0.5f;
+        Vector3 center = (sunrise.position + sunset.position) * 0.5f;
         // Projects the centre onto the line through both points, and MoveTowards then shifts it at
         // most 1 unit toward that projection.
         Vector3 result = Vector3.Project(center, sunrise.position - ( sunset.position ));

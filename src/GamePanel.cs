@@ -746,6 +746,7 @@ public partial class GamePanel : BasePanel
                 }
 
                 exerciseTxt.text = "(0/3)";
+                exerciseTxt.color = Color.white;
 
                 break;
         }

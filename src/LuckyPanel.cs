@@ -79,9 +79,9 @@ public class LuckyPanel : BasePanel
         // z is 1..100 inclusive, so each branch's share is its range width: index 0 is 1%, 1 is
         // 4%, 2 is 5%, 3 is 10%, 4 is 10%, 5 is 20%, 6 is 20%, 7 is 30%.
         int z = UnityEngine.Random.Range(1, 101);
-        // A random 1..46 degree offset is added to the slot's base angle, so the wheel stops
+        // A random 1..44 degree offset is added to the slot's base angle, so the wheel stops
         // somewhere inside that 45-degree slot rather than on its edge.
-        float endAngle = UnityEngine.Random.Range(1f, 46f);
+        float endAngle = UnityEngine.Random.Range(1f, 44f);
         if (z <= 1)
         {
             endAngle += 135;
@@ -191,6 +191,11 @@ public class LuckyPanel : BasePanel
             {
                 getRewardObjs[i].SetActive(false);
             }
+        }
+        // The drawn drink's picture is shown before it is claimed.
+        if (rewardIndex == 0)
+        {
+            getRewardImg.sprite = fourStarDrinks[rewardDrinkIndex].GetComponent<Image>().sprite;
         }
     }
     private void InDisplayGetPanel()

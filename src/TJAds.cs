@@ -123,7 +123,7 @@ public static class TJAds
             // Off Android there are no tags, and the native class is never touched.
             if (Application.platform == RuntimePlatform.Android)
             {
-                AndroidJavaClass exApi = new AndroidJavaClass("tj.ADS.ExApi");
+                using AndroidJavaClass exApi = new AndroidJavaClass("tj.ADS.ExApi");
                 String ADTags = exApi.CallStatic<String>("ADTags");
                 Debug.Log("ADTags = " + ADTags);
                 return JsonConvert.DeserializeObject<List<Tag>>(ADTags);

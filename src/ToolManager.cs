@@ -277,10 +277,9 @@ public class ToolManager : MonoBehaviour
             //飞溅坐标计算
             Vector3 outVec = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0);
             outVec = outVec.normalized;
-            // The scatter offset is applied to the raw world position, not the converted canvas
-            // point, so the fly-out leg starts from there.
-            Vector3 flyPos = initpos + outVec * UnityEngine.Random.Range(FlyOutRange.x, FlyOutRange.y);
-            Vector3 startPos = initpos;
+            // The coins scatter around the converted canvas point they start from.
+            Vector3 flyPos = tempPos + outVec * UnityEngine.Random.Range(FlyOutRange.x, FlyOutRange.y);
+            Vector3 startPos = tempPos;
             FlyOut(coin.transform, startPos, flyPos);
         }
     }

@@ -362,13 +362,13 @@ public class ShopPanel : BasePanel
     //重抽
     public void GetRePumpBtnClick()
     {
-        // The reward callback takes back the drink it just granted before drawing again. The 0.2 s
-        // tween delays the redraw until the popup has closed.
+        // The reward callback takes back the drink it just granted once the redraw has gone ahead.
+        // The 0.2 s tween delays the redraw until the popup has closed.
         AdManager.Instance.ShowIncent(() =>
         {
             InDisplayGetPanel();
 
-            GameData.Instance.RemoveDrinkEquipment(rewardDrink.Id);
+            DrinkItem drawnDrink = rewardDrink;
 
             int t = 0;
             DOTween.To(() => t, x => t = x, 1, 0.2f).OnComplete(() =>
@@ -382,6 +382,12 @@ public class ShopPanel : BasePanel
                 else
                 {
                     DiaBtnClick();
+                }
+
+                // A draw locks the close button; a redraw short of funds only tips and keeps the drink.
+                if (!closeBtn.interactable)
+                {
+                    GameData.Instance.RemoveDrinkEquipment(drawnDrink.Id);
                 }
             });
 

@@ -97,6 +97,10 @@ public class MenuJobTests : GameTest
         Wait(1.5f);
         Assert.Equal(3, Data.drinkEquipments.Count);
         Assert.Equal(0, Data.diamondNum);
+        Click("ShopPanel", "getRePumpBtn");
+        Wait(0.5f);
+        Assert.Equal("钻石不足", Tip);
+        Assert.Equal(3, Data.drinkEquipments.Count);
     }
 
     [Fact]
