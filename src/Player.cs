@@ -200,23 +200,23 @@ public class Player : MonoBehaviour
     /// </summary>
     public void PlayerInitData()
     {
-        PlayerLevel p1 = Table<PlayerLevel>.Find(GameData.Instance.hpLevel);
+        PlayerLevel hpData = Table<PlayerLevel>.Find(GameData.Instance.hpLevel);
         // Health and attack are each scaled by the drink's percent on top of the table value and
         // truncated. For example, Hp 700 with HpPercent 0.1 gives 770. Current health is also
         // refilled to the new maximum.
-        HpValue = this.Hp = p1.Hp + (int)(equipmentDrink != null ? equipmentDrink.HpPercent * p1.Hp : 0);
+        HpValue = this.Hp = hpData.Hp + (int)(equipmentDrink != null ? equipmentDrink.HpPercent * hpData.Hp : 0);
 
-        PlayerLevel p2 = Table<PlayerLevel>.Find(GameData.Instance.attackLevel);
-        AttackValue = p2.Attack + (int)(equipmentDrink != null ? equipmentDrink.AttackPercent * p2.Attack : 0);
+        PlayerLevel attackData = Table<PlayerLevel>.Find(GameData.Instance.attackLevel);
+        AttackValue = attackData.Attack + (int)(equipmentDrink != null ? equipmentDrink.AttackPercent * attackData.Attack : 0);
 
-        PlayerLevel p3 = Table<PlayerLevel>.Find(GameData.Instance.angerLevel);
+        PlayerLevel angerData = Table<PlayerLevel>.Find(GameData.Instance.angerLevel);
         anger = 0;
         // Rage gain and crit add the drink's values directly instead of multiplying. Rage itself
         // always resets to 0.
-        angerPercent = p3.SkillSpeed + (equipmentDrink != null ? equipmentDrink.RagePercent : 0);
+        angerPercent = angerData.SkillSpeed + (equipmentDrink != null ? equipmentDrink.RagePercent : 0);
 
-        PlayerLevel p4 = Table<PlayerLevel>.Find(GameData.Instance.critLevel);
-        critPercent = p4.Crit + (equipmentDrink != null ? equipmentDrink.Crit : 0);
+        PlayerLevel critData = Table<PlayerLevel>.Find(GameData.Instance.critLevel);
+        critPercent = critData.Crit + (equipmentDrink != null ? equipmentDrink.Crit : 0);
     }
 
     /// <summary>
@@ -413,13 +413,13 @@ public class Player : MonoBehaviour
         // The fraction of health left decides the rating: below 0.5 gives 1 star, below 0.8 gives
         // 2, otherwise 3. The multiply by 1f forces float division, so 560/700 = 0.8 rates 3
         // rather than truncating to 0.
-        float PlayerRemainHpProgress = this.Hp / (this.HpValue * 1f);
+        float remainHpProgress = this.Hp / (this.HpValue * 1f);
 
-        if (PlayerRemainHpProgress < 0.5f)
+        if (remainHpProgress < 0.5f)
         {
             score = 1;
         }
-        else if (PlayerRemainHpProgress < 0.8f)
+        else if (remainHpProgress < 0.8f)
         {
             score = 2;
         }
@@ -1009,17 +1009,16 @@ public class Player : MonoBehaviour
                         GameContrl.enemy.isCanAttacked = false;
                         isDefensed = true;
                         isAttackAnim = true;
-                        // This local copy shadows the field initPos, so after the short 0.5-unit
-                        // recoil the hero snaps back to where the counter started, not to the
-                        // round's start point.
-                        Vector3 initPos = this.transform.position;
+                        // After the short 0.5-unit recoil the hero snaps back to where the counter
+                        // started, not to the round's start point (the field initPos).
+                        Vector3 counterStartPos = this.transform.position;
                         GameContrl.SetSpriteLayer(true);
                         if (isred)
                         {
                             animtor.SetTrigger("boxdef_atk");
                             this.transform.DOMove(this.transform.position + Vector3.right * -0.5f, 0.25f).OnComplete((() =>
                              {
-                                 this.transform.position = initPos;
+                                 this.transform.position = counterStartPos;
                              }));
                         }
                         else
@@ -1027,7 +1026,7 @@ public class Player : MonoBehaviour
                             animtor.SetTrigger("kickdef_atk");
                             this.transform.DOMove(this.transform.position + Vector3.right * -0.5f, 0.25f).OnComplete((() =>
                              {
-                                 this.transform.position = initPos;
+                                 this.transform.position = counterStartPos;
                              }));
                         }
                     }
