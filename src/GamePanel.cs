@@ -578,7 +578,7 @@ public partial class GamePanel : BasePanel
 
         SoundControl.Instance.PlaySoundUI("UI点击");
 
-        int unlockIndex = 0;
+        int unlockedCount = 0;
         // skillItems is indexed in step with unlockSkillDatas, so it needs at least as many
         // entries. "1" means unlocked.
         for (int i = 0; i < GameData.Instance.unlockSkillDatas.Length; i++)
@@ -586,7 +586,7 @@ public partial class GamePanel : BasePanel
             if (GameData.Instance.unlockSkillDatas[i] == "1")
             {
                 skillItems[i].SetActive(true);
-                unlockIndex++;
+                unlockedCount++;
             }
             else
             {
@@ -595,7 +595,7 @@ public partial class GamePanel : BasePanel
         }
 
         // The empty tip shows only when no skill is unlocked.
-        if (unlockIndex == 0)
+        if (unlockedCount == 0)
         {
             emptyTipObj.SetActive(true);
         }
