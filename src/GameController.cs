@@ -100,8 +100,7 @@ public class GameController : MonoBehaviour
         // unchanged; at 9:19.5 (about 0.4615) it grows by about 1.22, keeping the visible width
         // constant.
         float rate = Screen.width * 1f / Screen.height;
-        float sizeOri = mainCamera.GetComponent<Camera>().orthographicSize * (0.5625f / rate);
-        mainCamera.GetComponent<Camera>().orthographicSize = sizeOri;
+        mainCamera.GetComponent<Camera>().orthographicSize *= 0.5625f / rate;
         // These listeners are static-dispatcher registrations and must be removed in OnDestroy, or
         // a destroyed controller would keep receiving events.
         EventDispatcher.AddEventListener<GameEvent<int, int>>("attackenemy", AttackEnemyEvent);
@@ -468,8 +467,8 @@ public class GameController : MonoBehaviour
                         // The boss starts 20 units above its slot, then after a 1 second delay and
                         // the boss banner it drops onto the slot. Attacks unlock on landing.
                         enemyCopy.transform.position = new Vector3(roadPosList[levelEnemyIndex].x, roadPosList[levelEnemyIndex].y + 20, roadPosList[levelEnemyIndex].z);
-                        int currIndex1 = 0;
-                        DOTween.To(() => currIndex1, x => currIndex1 = x, 1, 1f).OnComplete(() => {
+                        int delay = 0;
+                        DOTween.To(() => delay, x => delay = x, 1, 1f).OnComplete(() => {
                             UIMng.GetPanel<GamePanel>().BossComingAnim(() => {
                                 enemyCopy.transform.DOMoveY(roadPosList[tempIndex].y, 0.5f).SetEase(Ease.InSine).OnComplete(() => {
                                     ScreenShock();
@@ -487,8 +486,8 @@ public class GameController : MonoBehaviour
                         if (enemyCopy.ID == 20)
                         {
                             enemyCopy.transform.position = roadPosList[levelEnemyIndex];
-                            int currIndex1 = 0;
-                            DOTween.To(() => currIndex1, x => currIndex1 = x, 1, 1f).OnComplete(() => {
+                            int delay = 0;
+                            DOTween.To(() => delay, x => delay = x, 1, 1f).OnComplete(() => {
                                 player.isCanAttack = true;
                             });
                         }
@@ -694,10 +693,9 @@ public class GameController : MonoBehaviour
 
     public Vector3 GetUIPos(Vector3 targetpos)
     {
-        Vector3 WorldObjectScreenPostion = targetpos;
-        WorldObjectScreenPostion = RectTransformUtility.WorldToScreenPoint(uiCamera, WorldObjectScreenPostion);
-        RectTransformUtility.ScreenPointToWorldPointInRectangle(uiCanvas, WorldObjectScreenPostion, uiCamera, out WorldObjectScreenPostion);
-        return WorldObjectScreenPostion;
+        Vector3 uiPos = RectTransformUtility.WorldToScreenPoint(uiCamera, targetpos);
+        RectTransformUtility.ScreenPointToWorldPointInRectangle(uiCanvas, uiPos, uiCamera, out uiPos);
+        return uiPos;
     }
 
     public bool AdObjActive(GameObject adObj)
