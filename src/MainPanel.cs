@@ -438,8 +438,8 @@ public class MainPanel : BasePanel
     private void LoadPreviewLevel()
     {
         // Enemy10 of the level's row selects the boss sprite shown in the preview.
-        int BossIndex = Table<LevelData>.Find(GameData.Instance.currentLevel).Enemy10;
-        previewImg.sprite = GameController.Instance.levelBossDic[BossIndex];
+        int bossIndex = Table<LevelData>.Find(GameData.Instance.currentLevel).Enemy10;
+        previewImg.sprite = GameController.Instance.levelBossDic[bossIndex];
         levelTxt.text = "第" + GameData.Instance.currentLevel + "关";
         // Preview items sit 200 units apart, so level n scrolls to x = -(n-1)*200, e.g. level 3 to
         // -400.
