@@ -653,9 +653,7 @@ public class ShopPanel : BasePanel
 
     void BuyDrink(int type)
     {
-        int index = LuckDraw(type);
-
-        rewardDrink = drinkItems[index];
+        rewardDrink = drinkItems[LuckDraw(type)];
 
         if (type == 1)
         {
