@@ -263,8 +263,8 @@ public class ToolManager : MonoBehaviour
     public void GetCoinUIEffect(Vector3 initpos,int coinnum)
     {  
         // At most 30 UI coins are spawned however large the amount; zero or negative spawns none.
-        int coinn = Mathf.Clamp(coinnum, 0, 30);
-        for (int i = 0; i < coinn; i++)
+        int spawnCount = Mathf.Clamp(coinnum, 0, 30);
+        for (int i = 0; i < spawnCount; i++)
         {
             GameObject coin = Instantiate(coinUIObj, coinTrans);
             Vector3 tempPos = initpos;
@@ -279,8 +279,7 @@ public class ToolManager : MonoBehaviour
             outVec = outVec.normalized;
             // The coins scatter around the converted canvas point they start from.
             Vector3 flyPos = tempPos + outVec * UnityEngine.Random.Range(FlyOutRange.x, FlyOutRange.y);
-            Vector3 startPos = tempPos;
-            FlyOut(coin.transform, startPos, flyPos);
+            FlyOut(coin.transform, tempPos, flyPos);
         }
     }
 
