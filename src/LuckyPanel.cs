@@ -76,13 +76,13 @@ public class LuckyPanel : BasePanel
         closeBtn.gameObject.SetActive(false);
         buyBtn.interactable = false;
         adBtn.interactable = false;
-        // z is 1..100 inclusive, so each branch's share is its range width: index 0 is 1%, 1 is
+        // roll is 1..100 inclusive, so each branch's share is its range width: index 0 is 1%, 1 is
         // 4%, 2 is 5%, 3 is 10%, 4 is 10%, 5 is 20%, 6 is 20%, 7 is 30%.
-        int z = UnityEngine.Random.Range(1, 101);
+        int roll = UnityEngine.Random.Range(1, 101);
         // A random 1..44 degree offset is added to the slot's base angle, so the wheel stops
         // somewhere inside that 45-degree slot rather than on its edge.
         float endAngle = UnityEngine.Random.Range(1f, 44f);
-        if (z <= 1)
+        if (roll <= 1)
         {
             endAngle += 135;
             rewardIndex = 0;
@@ -90,43 +90,43 @@ public class LuckyPanel : BasePanel
             // same item.
             rewardDrinkIndex = UnityEngine.Random.Range(0, fourStarDrinks.Length);
         }
-        else if (z <= 5)
+        else if (roll <= 5)
         {
             endAngle += 270;
             rewardIndex = 1;
         }
-        else if (z <= 10)
+        else if (roll <= 10)
         {
             endAngle += 90;
             rewardIndex = 2;
         }
-        else if (z <= 20)
+        else if (roll <= 20)
         {
             endAngle += 45;
             rewardIndex = 3;
         }
-        else if (z <= 30)
+        else if (roll <= 30)
         {
             endAngle += 225;
             rewardIndex = 4;
         }
-        else if (z <= 50)
+        else if (roll <= 50)
         {
             endAngle += 180;
             rewardIndex = 5;
         }
-        else if (z <= 70)
+        else if (roll <= 70)
         {
             endAngle += 0;
             rewardIndex = 6;
         }
-        else if (z <= 100)
+        else if (roll <= 100)
         {
             endAngle += 315;
             rewardIndex = 7;
         }
-        // Four extra full turns (4 x 360) are added so the wheel always spins visibly; e.g. z = 15
-        // with offset 10 gives 45 + 10 + 1440 = 1495.
+        // Four extra full turns (4 x 360) are added so the wheel always spins visibly; e.g.
+        // roll = 15 with offset 10 gives 45 + 10 + 1440 = 1495.
         endAngle += 1440;
         Debug.Log("目标角度：" + endAngle + "奖励：" + rewardIndex);
         // The tween runs on a copy of eulerAngles, which Unity reports in 0..360, and writes it
