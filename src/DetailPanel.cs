@@ -128,7 +128,7 @@ public class DetailPanel : BasePanel
 
             // fontColors entries are hex colour strings without the leading #; rich text sizes the
             // name at 55.
-            infoTxt.text = ("<color=#" + fontColors[drinkItem.StarLevel - 1] + "><size=55>" + drinkItem.Name + "</size></color>\n" + drinkItem.description).ToString();
+            infoTxt.text = "<color=#" + fontColors[drinkItem.StarLevel - 1] + "><size=55>" + drinkItem.Name + "</size></color>\n" + drinkItem.description;
             // Percent fields are fractions: 0.15 shows as 15%.
             hpTxt.text = "生命+" + (drinkItem.HpPercent * 100).ToString("G7") +"%";
             attackTxt.text = "攻击+" + (drinkItem.AttackPercent * 100).ToString("G7") + "%";
