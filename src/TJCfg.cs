@@ -68,9 +68,9 @@ public static class TJCfg
             try
             {
                 Dictionary<object, object> dic = new Dictionary<object, object>();
-                foreach (IDictionary i in JsonConvert.DeserializeObject<IList<IDictionary>>(onlineParam))
+                foreach (IDictionary entry in JsonConvert.DeserializeObject<IList<IDictionary>>(onlineParam))
                 {
-                    dic[i["key"]] = i["value"];
+                    dic[entry["key"]] = entry["value"];
                 }
                 return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(dic));
             }
