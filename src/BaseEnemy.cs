@@ -127,15 +127,15 @@ public class BaseEnemy : MonoBehaviour
             animtor.SetInteger("animstate", 6);
         }
         continueHurtTimes++;
-        float attackum = hurtnum;
+        int attackum = hurtnum;
         hurtnum -= attackType == 0 ? PunchDefence : KickDefence;
         hurtnum *= hurtType == 1 ? 2 : 1;
         // Damage is held between 10% and 200% of the raw value. Example: raw 30, defence 40 gives
         // -10, clamped to 3.
-        hurtnum = Mathf.Clamp(hurtnum, (int)((int)attackum * 0.1f), (int)attackum * 2);
+        hurtnum = Mathf.Clamp(hurtnum, (int)(attackum * 0.1f), attackum * 2);
         // A doubled hit that sank to the floor is doubled again, so it still reads stronger than a
         // plain hit: raw 30 gives 6, not 3.
-        if (hurtType == 1 && hurtnum == (int)((int)attackum * 0.1f))
+        if (hurtType == 1 && hurtnum == (int)(attackum * 0.1f))
         {
             hurtnum *= 2;
         }
@@ -192,7 +192,7 @@ public class BaseEnemy : MonoBehaviour
                 animtor.SetInteger("animstate", 6);
             }
             continueHurtTimes++;
-            float attackum = hurtnum;
+            int attackum = hurtnum;
             if (attackType == 0 || attackType == 4)
             {
                 hurtnum -= PunchDefence;
@@ -202,8 +202,8 @@ public class BaseEnemy : MonoBehaviour
                 hurtnum -= KickDefence;
             }
             hurtnum *= hurtType == 1 ? 2 : 1;
-            hurtnum = Mathf.Clamp(hurtnum, (int)((int)attackum * 0.1f), (int)attackum * 2);
-            if (hurtType == 1 && hurtnum == (int)((int)attackum * 0.1f))
+            hurtnum = Mathf.Clamp(hurtnum, (int)(attackum * 0.1f), attackum * 2);
+            if (hurtType == 1 && hurtnum == (int)(attackum * 0.1f))
             {
                 hurtnum *= 2;
             }
@@ -232,9 +232,8 @@ public class BaseEnemy : MonoBehaviour
                 deltaHeight = 2f;
             }
             isGround = false;
-            float Height;
-            Height = 2.5f;
-            Height *= GamePanel.isAnger ? 0.5f : 1;
+            float height = 2.5f;
+            height *= GamePanel.isAnger ? 0.5f : 1;
             // The body teleports to the hit height first, so every tween below starts from the
             // same spot whatever the previous pose.
             transform.position = initPos + Vector3.up * attackPos;
@@ -267,7 +266,7 @@ public class BaseEnemy : MonoBehaviour
                         ToolManager.Instance.ShowHurtObj((int)(hurtnum * 0.5f), gameObject.transform.position + Vector3.up * 2.55f, hurtType);
                         if (GameContrl.gameModel == GameModel.Adventure)
                         {
-                            Hp -= (int)(hurtnum / 2);
+                            Hp -= hurtnum / 2;
                             if (Hp < 0)
                             {
                                 Hp = 0;
@@ -293,8 +292,8 @@ public class BaseEnemy : MonoBehaviour
                     toSkySequence.Append(transform.DOMove(initPos, 0.3f).SetEase(Ease.InQuad));
                     break;
                 default:
-                    // Height is halved while the anger state is on, so knock-ups stay lower then.
-                    toSkySequence.Append(transform.DOMove(initPos + Vector3.up * attackPos + Vector3.up * Height, 0.12f));
+                    // height is halved while the anger state is on, so knock-ups stay lower then.
+                    toSkySequence.Append(transform.DOMove(initPos + Vector3.up * attackPos + Vector3.up * height, 0.12f));
                     toSkySequence.Append(transform.DOMove(initPos, 0.3f).SetEase(Ease.InQuad));
                     break;
             }
@@ -307,11 +306,11 @@ public class BaseEnemy : MonoBehaviour
         }
         else if (ID == 20)
         {
-            float attackum = hurtnum;
+            int attackum = hurtnum;
             hurtnum -= attackType == 0 || attackType == 4 ? PunchDefence : KickDefence;
             hurtnum *= hurtType == 1 ? 2 : 1;
-            hurtnum = Mathf.Clamp(hurtnum, (int)((int)attackum * 0.1f), (int)attackum * 2);
-            if (hurtType == 1 && hurtnum == (int)((int)attackum * 0.1f))
+            hurtnum = Mathf.Clamp(hurtnum, (int)(attackum * 0.1f), attackum * 2);
+            if (hurtType == 1 && hurtnum == (int)(attackum * 0.1f))
             {
                 hurtnum *= 2;
             }
@@ -328,8 +327,8 @@ public class BaseEnemy : MonoBehaviour
             }
             isGround = false;
             transform.position = initPos + Vector3.up * attackPos;
-            float Height = 2.5f;
-            Height *= GamePanel.isAnger ? 0.5f : 1;
+            float height = 2.5f;
+            height *= GamePanel.isAnger ? 0.5f : 1;
             if (toSkySequence != null)
             {
                 toSkySequence.Kill();
@@ -343,7 +342,7 @@ public class BaseEnemy : MonoBehaviour
             }
             else
             {
-                toSkySequence.Append(transform.DOMove(initPos + Vector3.up * attackPos + Vector3.up * Height, 0.12f));
+                toSkySequence.Append(transform.DOMove(initPos + Vector3.up * attackPos + Vector3.up * height, 0.12f));
                 toSkySequence.Append(transform.DOMove(initPos, 0.3f).SetEase(Ease.InQuad));
             }
             isHurt = true;
