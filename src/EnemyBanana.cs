@@ -45,8 +45,7 @@ public class EnemyBanana : BaseEnemy
                 transform.position = initPos + Vector3.right * 2f;
                 break;
             case 1:
-                Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-                transform.DOMove(initpos, 0.25f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.25f).SetEase(Ease.Linear);
                 break;
             case 2:
                 break;
@@ -66,8 +65,7 @@ public class EnemyBanana : BaseEnemy
                 transform.DOJump(initPos, 1.5f, 1, 0.25f);
                 break;
             case 1:
-                Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-                transform.DOMove(initpos, 0.33f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.33f).SetEase(Ease.Linear);
                 break;
         }
 

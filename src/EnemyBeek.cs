@@ -44,8 +44,7 @@ public class EnemyBeek : BaseEnemy
                 transform.position = initPos + Vector3.right * 2f;
                 break;
             case 1:
-                Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-                transform.DOMove(initpos, 0.333f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.333f).SetEase(Ease.Linear);
                 break;
             case 2:
                 break;
@@ -64,8 +63,7 @@ public class EnemyBeek : BaseEnemy
                 transform.DOJump(initPos, 1.5f, 1, 0.1667f);
                 break;
             case 1:
-                Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-                transform.DOMove(initpos, 0.333f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.333f).SetEase(Ease.Linear);
                 break;
         }
     }

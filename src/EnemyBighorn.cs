@@ -11,14 +11,12 @@ public class EnemyBighorn : BaseEnemy
     /// </summary>
     public void AttackRun()
     {
-        Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-        transform.DOMove(initpos, 0.17f).SetEase(Ease.Linear);
+        transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.17f).SetEase(Ease.Linear);
     }
 
     public void AttackRun2()
     {
-        Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-        transform.DOMove(initpos, 0.1f).SetEase(Ease.Linear);
+        transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.1f).SetEase(Ease.Linear);
     }
 
     public void Attack1(int step)
@@ -32,8 +30,7 @@ public class EnemyBighorn : BaseEnemy
                 transform.DOJump(initPos, 1.5f, 1, 0.0667f);
                 break;
             case 1:
-                Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-                transform.DOMove(initpos, 0.1f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.1f).SetEase(Ease.Linear);
                 break;
         }
     }
@@ -48,8 +45,7 @@ public class EnemyBighorn : BaseEnemy
                 transform.position = initPos + Vector3.right * 2f;
                 break;
             case 1:
-                Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-                transform.DOMove(initpos, 0.23f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.23f).SetEase(Ease.Linear);
                 break;
         }
     }

@@ -62,8 +62,7 @@ public class EnemyBoss : BaseEnemy
                 transform.position = initPos + Vector3.right * 2f;
                 break;
             case 1:
-                Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-                transform.DOMove(initpos, 0.33f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.33f).SetEase(Ease.Linear);
                 break;
             case 2:
                 break;
@@ -81,8 +80,7 @@ public class EnemyBoss : BaseEnemy
                 transform.DOJump(initPos, 1.5f, 1, 0.33f);
                 break;
             case 1:
-                Vector3 initpos = initPos + new Vector3(-5, 0, 0);
-                transform.DOMove(initpos, 0.33f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0, 0), 0.33f).SetEase(Ease.Linear);
                 break;
         }
         

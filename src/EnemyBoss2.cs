@@ -73,8 +73,7 @@ public class EnemyBoss2 : BaseEnemy
             break;
             case 1:
                 // Dash target sits 5 units left of the start, at the player's side.
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos, 0.25f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.25f).SetEase(Ease.Linear);
                 break;
             case 2:
                 break;
@@ -90,8 +89,7 @@ public class EnemyBoss2 : BaseEnemy
                 transform.DOJump(initPos, 1.5f, 1, 0.16667f);
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos, 0.25f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.25f).SetEase(Ease.Linear);
                 break;
         }
     }
@@ -102,9 +100,8 @@ public class EnemyBoss2 : BaseEnemy
         switch (step)
         {
             case 0:
-                Vector3 bypos = initPos + new Vector3(-3.5f, 0f, 0);
                 // Ten frames at 60 fps, about 0.167 seconds.
-                transform.DOMove(bypos, 10*0.01667f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-3.5f, 0f, 0), 10*0.01667f).SetEase(Ease.Linear);
                 break;
         }
     }

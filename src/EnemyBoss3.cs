@@ -64,8 +64,7 @@ public class EnemyBoss3 : BaseEnemy
                 transform.position = initPos + Vector3.right * 2f;
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos, 0.25f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.25f).SetEase(Ease.Linear);
                 break;
             case 2:
                 break;
@@ -81,8 +80,7 @@ public class EnemyBoss3 : BaseEnemy
                 transform.DOJump(initPos, 1.5f, 1, 0.16667f);
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos, 0.25f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.25f).SetEase(Ease.Linear);
                 break;
         }
     }
@@ -95,12 +93,10 @@ public class EnemyBoss3 : BaseEnemy
             case 0:
                 // Step 0 hops to 2 units left of the start, step 1 dashes to 5 left, step 2 jumps
                 // home with a higher arc.
-                Vector3 bypos = initPos + new Vector3(-2f, 0f, 0);
-                transform.DOJump(bypos, 1.5f, 1, 0.20833f);
+                transform.DOJump(initPos + new Vector3(-2f, 0f, 0), 1.5f, 1, 0.20833f);
                 break;
             case 1:
-                Vector3 bypos2 = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos2, 0.125f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.125f).SetEase(Ease.Linear);
                 break;
             case 2:
                 transform.DOJump(initPos, 3.5f, 1, 0.3333f);

@@ -74,9 +74,8 @@ public class EnemyBoss4 : BaseEnemy
                 transform.position = initPos + Vector3.right * 2f;
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
                 // Ten frames at 60 fps, about 0.167 seconds.
-                transform.DOMove(bypos, 10*0.01667f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 10*0.01667f).SetEase(Ease.Linear);
                 break;
             case 2:
                 break;
@@ -92,8 +91,7 @@ public class EnemyBoss4 : BaseEnemy
                 transform.DOJump(initPos, 1.5f, 1, 0.16667f);
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos, 0.41667f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.41667f).SetEase(Ease.Linear);
                 break;
         }
     }

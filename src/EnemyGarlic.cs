@@ -47,8 +47,7 @@ public class EnemyGarlic : BaseEnemy
                 transform.position = initPos + Vector3.right * 1.5f;
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos, 0.25f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.25f).SetEase(Ease.Linear);
                 break;
             case 2:
                 break;
@@ -64,10 +63,9 @@ public class EnemyGarlic : BaseEnemy
                 transform.position = initPos + Vector3.right * 1.5f;
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
                 // The second dash is slower, 0.33 seconds against 0.25 for the first, over the
                 // same distance.
-                transform.DOMove(bypos, 0.33f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.33f).SetEase(Ease.Linear);
                 break;
         }
     }

@@ -47,8 +47,7 @@ public class EnemyRabbit : BaseEnemy
                 transform.position = initPos + Vector3.right * 2f;
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos, 0.1667f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.1667f).SetEase(Ease.Linear);
                 break;
             case 2:
                 break;
@@ -66,8 +65,7 @@ public class EnemyRabbit : BaseEnemy
                 transform.DOJump(initPos, 1.5f, 1, 0.1667f);
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos, 0.3333f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.3333f).SetEase(Ease.Linear);
                 break;
         }
     }

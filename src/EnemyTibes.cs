@@ -45,8 +45,7 @@ public class EnemyTibes : BaseEnemy
                 transform.position = initPos + Vector3.right * 2f;
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
-                transform.DOMove(bypos, 0.1667f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.1667f).SetEase(Ease.Linear);
                 break;
             case 2:
                 break;
@@ -62,9 +61,8 @@ public class EnemyTibes : BaseEnemy
                 transform.DOJump(initPos, 1.5f, 1, 0.1667f);
                 break;
             case 1:
-                Vector3 bypos = initPos + new Vector3(-5, 0f, 0);
                 // Twenty-five frames at 60 fps, about 0.417 seconds.
-                transform.DOMove(bypos, 0.416667f).SetEase(Ease.Linear);
+                transform.DOMove(initPos + new Vector3(-5, 0f, 0), 0.416667f).SetEase(Ease.Linear);
                 break;
         }
     }
