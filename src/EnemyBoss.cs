@@ -6,7 +6,7 @@ using UnityEngine;
 public class EnemyBoss : BaseEnemy
 {
     private bool isAttackType;
-    private int attacktype;
+    private int attackChoice;
     public override void Attack()
     {
         StartCoroutine(WaitAttack());
@@ -15,17 +15,17 @@ public class EnemyBoss : BaseEnemy
     {
         yield return new WaitForSeconds(0.3f);
 
-        // isAttackType flips and attacktype cycles 1 to 3, but line 802 then overwrites attacktype
-        // with a random 1–3 value.
+        // isAttackType flips and attackChoice cycles 1 to 3, but the roll below then overwrites
+        // attackChoice with a random 1–3 value.
         isAttackType = !isAttackType;
-        attacktype++;
-        if (attacktype > 3)
+        attackChoice++;
+        if (attackChoice > 3)
         {
-            attacktype = 1;
+            attackChoice = 1;
         }
         // Random.Range with ints excludes the max, so this picks 1, 2 or 3.
-        attacktype = Random.Range(1, 4);
-        switch (attacktype)
+        attackChoice = Random.Range(1, 4);
+        switch (attackChoice)
         {
             case 1:
                 ToolManager.Instance.EnemyAttackTip(2, initPos + new Vector3(-0.85f, 3.5f, 0), () =>

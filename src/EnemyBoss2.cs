@@ -10,7 +10,7 @@ using DG.Tweening;
 public class EnemyBoss2 : BaseEnemy
 {
     bool isAttackType;
-    int attacktype;
+    int attackChoice;
     public override void Attack()
     {
         StartCoroutine(WaitAttack());
@@ -20,15 +20,15 @@ public class EnemyBoss2 : BaseEnemy
     {
         yield return new WaitForSeconds(0.3f);
         isAttackType = !isAttackType;
-        attacktype++;
-        if (attacktype > 3)
+        attackChoice++;
+        if (attackChoice > 3)
         {
-            attacktype = 1;
+            attackChoice = 1;
         }
         // The roll overrides the counter above, so the choice is uniformly random among 1, 2 and
         // 3; Range's upper bound is exclusive.
-        attacktype = UnityEngine.Random.Range(1, 4);
-        switch (attacktype)
+        attackChoice = UnityEngine.Random.Range(1, 4);
+        switch (attackChoice)
         {
             case 1:
                 // The marker is shown first and the attack trigger fires only from its callback,

@@ -10,7 +10,7 @@ using DG.Tweening;
 public class EnemyBoss3 : BaseEnemy
 {
     bool isAttackType;
-    int attacktype;
+    int attackChoice;
     public override void Attack()
     {
         StartCoroutine(WaitAttack());
@@ -20,14 +20,14 @@ public class EnemyBoss3 : BaseEnemy
     {
         yield return new WaitForSeconds(0.3f);
         isAttackType = !isAttackType;
-        attacktype++;
-        if (attacktype > 3)
+        attackChoice++;
+        if (attackChoice > 3)
         {
-            attacktype = 1;
+            attackChoice = 1;
         }
         // Random pick replaces the counter value; Range(1, 4) yields 1 to 3.
-        attacktype = UnityEngine.Random.Range(1, 4);
-        switch (attacktype)
+        attackChoice = UnityEngine.Random.Range(1, 4);
+        switch (attackChoice)
         {
             case 1:
                 // The attack trigger is set only after the warning marker completes.

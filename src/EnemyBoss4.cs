@@ -9,7 +9,7 @@ using DG.Tweening;
 public class EnemyBoss4 : BaseEnemy
 {
     bool isAttackType;
-    int attacktype;
+    int attackChoice;
     public override void Attack()
     {
         StartCoroutine(WaitAttack());
@@ -19,14 +19,14 @@ public class EnemyBoss4 : BaseEnemy
     {
         yield return new WaitForSeconds(0.3f);
         isAttackType = !isAttackType;
-        attacktype++;
-        if (attacktype > 3)
+        attackChoice++;
+        if (attackChoice > 3)
         {
-            attacktype = 1;
+            attackChoice = 1;
         }
         // Random pick replaces the counter; the result is 1, 2 or 3.
-        attacktype = UnityEngine.Random.Range(1, 4);
-        switch (attacktype)
+        attackChoice = UnityEngine.Random.Range(1, 4);
+        switch (attackChoice)
         {
             case 1:
                 // The attack trigger is set from the marker callback, so the warning always comes
